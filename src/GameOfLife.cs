@@ -2,6 +2,7 @@ using System.Threading;
 using System.Drawing;
 using System.Collections;
 using System.Xml;
+using GameOfLifeNS;
 
 /// <summary>
 /// Double-buffered board: publicBoard is what the view reads, and backgroundBoard is where the next

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace GameOfLife {
+namespace GameOfLifeNS {
     public delegate void CommandHandler();
     public delegate void NextGenerationCompletedHandler();
     public delegate void SetNrOfGenerationHandler(int nrOfGeneration);

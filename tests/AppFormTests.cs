@@ -1,0 +1,111 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GameOfLifeNS;
+using Xunit;
+
+/// <summary>
+/// The jobs of the window, driven through the form as Program.Main builds it.
+/// </summary>
+public class AppFormTests : IDisposable {
+
+    AppForm form;
+    GameOfLife gol;
+    GOLController controller;
+
+    public AppFormTests() {
+        form = new AppForm();
+        form.Show();
+        gol = Field<GameOfLife>(form, "gol");
+        controller = Field<GOLController>(form, "golController");
+    }
+
+    public void Dispose() {
+        form.Dispose();
+    }
+
+    static T Field<T>(object owner, string name) {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+    }
+
+    void Press(string button) {
+        Field<Button>(controller, button).PerformClick();
+    }
+
+    string Label() {
+        return Field<Label>(controller, "nrOfGeneration").Text;
+    }
+
+    /// <summary>
+    /// Runs the form's messages until done() holds or ms milliseconds have passed.
+    /// </summary>
+    static void Pump(Func<bool> done, int ms) {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (!done() && DateTime.Now < end) {
+            Application.DoEvents();
+            Thread.Sleep(5);
+        }
+    }
+
+    static int Alive(GameOfLife gol) {
+        return string.Concat(RuleTests.Rows(gol)).Split('#').Length - 1;
+    }
+
+    [Fact]
+    public void NextBuildsAGenerationAndCountsIt() {
+        gol.TouchCell(new Point(9, 10));
+        gol.TouchCell(new Point(10, 10));
+        gol.TouchCell(new Point(11, 10));
+        Press("next");
+        Assert.True(gol.Board[9, 10].IsAlive && gol.Board[10, 10].IsAlive && gol.Board[11, 10].IsAlive);
+        Assert.Equal(3, Alive(gol));
+        Assert.Equal("Generation: #1", Label());
+    }
+
+    [Fact]
+    public void ClearEmptiesTheBoardAndTheCount() {
+        gol.TouchCell(new Point(5, 5));
+        Press("next");
+        gol.TouchCell(new Point(6, 6));
+        Press("clear");
+        Assert.Equal(0, Alive(gol));
+        Assert.Equal("Generation: #0", Label());
+    }
+
+    [Fact]
+    public void TouchTurnsACellAliveAndDeadAndKeepsTheOthers() {
+        gol.TouchCell(new Point(3, 7));
+        gol.TouchCell(new Point(4, 7));
+        Assert.True(gol.Board[7, 3].IsAlive && gol.Board[7, 4].IsAlive);
+        gol.TouchCell(new Point(3, 7));
+        Assert.False(gol.Board[7, 3].IsAlive);
+        Assert.Equal(1, Alive(gol));
+    }
+
+    [Fact]
+    public void ChosenStartPatternStandsAtTheCentre() {
+        gol.TouchCell(new Point(0, 0));
+        Field<ComboBox>(controller, "startPattern").SelectedIndex = (int)StartPatterns.Glider;
+        string[] rows = RuleTests.Rows(gol);
+        Assert.Equal(new[] { ".#..", "..#.", "###.", "...." }, new[] { rows[38].Substring(38, 4), rows[39].Substring(38, 4), rows[40].Substring(38, 4), rows[41].Substring(38, 4) });
+        Assert.Equal(5, Alive(gol));
+    }
+
+    [Fact]
+    public void AutomodeBuildsGenerationsUntilStopped() {
+        Field<TextBox>(controller, "msPerGeneration").Text = "10";
+        Press("autoMode");
+        Assert.False(Field<Button>(controller, "next").Enabled);
+        Pump(() => gol.NrOfGeneration >= 3, 10000);
+        Press("autoMode");
+        Assert.True(Field<Button>(controller, "next").Enabled);
+        Pump(() => false, 300);
+        int stopped = gol.NrOfGeneration;
+        Pump(() => false, 300);
+        Assert.True(stopped >= 3);
+        Assert.Equal(stopped, gol.NrOfGeneration);
+        Assert.Equal("Generation: #" + stopped, Label());
+    }
+}
