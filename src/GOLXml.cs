@@ -18,7 +18,7 @@ static class GOLXml {
     public static bool ValidateXml(string filename) {
         string schemaFile = Resources.Pattern8;
         XmlTextReader tr;
-        XmlValidatingReader vr;
+        XmlReader vr;
 
         validatorFlag = true;
 
@@ -33,13 +33,14 @@ static class GOLXml {
         // With a null resolver, external entities and DTDs named in the loaded file are not
         // fetched.
         tr.XmlResolver = null;
-        vr = new XmlValidatingReader(tr);
-        vr.XmlResolver = null;
+        XmlReaderSettings settings = new XmlReaderSettings();
+        settings.XmlResolver = null;
 
-        vr.Schemas.Add(schema);
-        vr.ValidationType = ValidationType.Schema;
+        settings.Schemas.Add(schema);
+        settings.ValidationType = ValidationType.Schema;
 
-        vr.ValidationEventHandler += new ValidationEventHandler(ValidationCallBack);
+        settings.ValidationEventHandler += new ValidationEventHandler(ValidationCallBack);
+        vr = XmlReader.Create(tr, settings);
 
         Console.WriteLine("Starting Validation");
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -107,5 +108,33 @@ public class AppFormTests : IDisposable {
         Assert.True(stopped >= 3);
         Assert.Equal(stopped, gol.NrOfGeneration);
         Assert.Equal("Generation: #" + stopped, Label());
+    }
+
+    [Fact]
+    public void SavedPatternLoadsBackWithItsSizeAndCells() {
+        GameOfLife saved = RuleTests.Build("#...", "....", "...#");
+        string file = Path.GetTempFileName();
+        saved.SavePattern(file);
+        int refreshed = 0;
+        gol.NextGenerationCompleted += new NextGenerationCompletedHandler(() => refreshed++);
+        gol.LoadPattern(file);
+        File.Delete(file);
+        Assert.Equal(new Size(4, 3), gol.Size);
+        Assert.Equal(RuleTests.Rows(saved), RuleTests.Rows(gol));
+        Assert.Equal(1, refreshed);
+    }
+
+    [Theory]
+    [InlineData("<gameoflife><board height=\"3\"/><pattern/></gameoflife>")]
+    [InlineData("<gameoflife><board height=\"3\" width=\"4\"/><pattern>")]
+    public void InvalidPatternFileChangesNothing(string xml) {
+        gol.TouchCell(new Point(1, 1));
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, xml);
+        gol.LoadPattern(file);
+        File.Delete(file);
+        Assert.Equal(new Size(80, 80), gol.Size);
+        Assert.Equal(1, Alive(gol));
+        Assert.True(gol.Board[1, 1].IsAlive);
     }
 }
