@@ -6,7 +6,8 @@ using GameOfLifeNS;
 
 /// <summary>
 /// Double-buffered board: publicBoard is what the view reads, and backgroundBoard is where the next
-/// state is built before switchBuffer swaps the two.
+/// state is built before switchBuffer swaps the two. Every change of the buffers holds boardLock, so
+/// a touch, clear or load never runs into a generation of the auto-mode thread.
 /// </summary>
 class GameOfLife {
 
@@ -19,6 +20,8 @@ class GameOfLife {
     Size size;
 
     bool doAutoMode;
+    Thread autoModeThread;
+    object boardLock = new object();
     int msPerGeneration;
     int nrOfGeneration;
 
@@ -84,12 +87,14 @@ class GameOfLife {
             Size size = GOLXml.GetBoardSize(doc);
             Point[] cells = GOLXml.GetLivingCells(doc);
 
-            CreateBoard(size);
-            for (int i = 0; i < cells.Length; i++) {
-                backgroundBoard[cells[i].Y, cells[i].X].IsAlive = true;
-            }
+            lock (boardLock) {
+                CreateBoard(size);
+                for (int i = 0; i < cells.Length; i++) {
+                    backgroundBoard[cells[i].Y, cells[i].X].IsAlive = true;
+                }
 
-            switchBuffer();
+                switchBuffer();
+            }
 
             if (NextGenerationCompleted != null) {
                 NextGenerationCompleted();
@@ -99,10 +104,12 @@ class GameOfLife {
 
     public void SavePattern(string filename) {
         ArrayList cells = new ArrayList();
-        for (int i = 0; i < size.Height; i++) {
-            for (int j = 0; j < size.Width; j++) {
-                if (publicBoard[i, j].IsAlive) {
-                    cells.Add(new Point(j, i));
+        lock (boardLock) {
+            for (int i = 0; i < size.Height; i++) {
+                for (int j = 0; j < size.Width; j++) {
+                    if (publicBoard[i, j].IsAlive) {
+                        cells.Add(new Point(j, i));
+                    }
                 }
             }
         }
@@ -112,7 +119,8 @@ class GameOfLife {
 
     /// <summary>
     /// Each start launches a new background thread, which loops until AutoModeStop clears
-    /// doAutoMode. The thread can finish at most one more generation after the stop.
+    /// doAutoMode or a later start replaces it. The thread can finish at most one more generation
+    /// after the stop.
     /// </summary>
     public void AutoModeStart(int msPerGeneration) {
         this.msPerGeneration = msPerGeneration;
@@ -122,6 +130,7 @@ class GameOfLife {
         ThreadStart thread_work = new ThreadStart(this.AutoMode);
         Thread thread = new Thread(thread_work);
         thread.IsBackground = true;
+        autoModeThread = thread;
         thread.Start();
     }
 
@@ -130,17 +139,19 @@ class GameOfLife {
     }
 
     private void AutoMode() {
-        while (doAutoMode) {
+        while (doAutoMode && autoModeThread == Thread.CurrentThread) {
             BuildNextGeneration();
             Thread.Sleep(msPerGeneration);
         }
     }
 
     public void Clear() {
-        ClearBoard(backgroundBoard);
-        ClearBoard(publicBoard);
-        switchBuffer();
-        nrOfGeneration = 0;
+        lock (boardLock) {
+            ClearBoard(backgroundBoard);
+            ClearBoard(publicBoard);
+            switchBuffer();
+            nrOfGeneration = 0;
+        }
 
         if (NextGenerationCompleted != null) {
             NextGenerationCompleted();
@@ -153,21 +164,23 @@ class GameOfLife {
     /// through 41 are used.
     /// </summary>
     public void SetStartPattern(StartPatterns sp) {        
-        ClearBoard(backgroundBoard);
-        ClearBoard(publicBoard);
+        lock (boardLock) {
+            ClearBoard(backgroundBoard);
+            ClearBoard(publicBoard);
 
-        int offsetX = (size.Width - 4) / 2;
-        int offsetY = (size.Height - 4) / 2;
+            int offsetX = (size.Width - 4) / 2;
+            int offsetY = (size.Height - 4) / 2;
 
-        bool[,] pattern = GOLStartPattern.GetStartPattern(sp);
+            bool[,] pattern = GOLStartPattern.GetStartPattern(sp);
 
-        for (int y = offsetY; y < offsetY + 4; y++) {
-            for (int x = offsetX; x < offsetX + 4; x++) {
-                backgroundBoard[y, x].IsAlive = pattern[y - offsetY, x - offsetX];
+            for (int y = offsetY; y < offsetY + 4; y++) {
+                for (int x = offsetX; x < offsetX + 4; x++) {
+                    backgroundBoard[y, x].IsAlive = pattern[y - offsetY, x - offsetX];
+                }
             }
-        }
 
-        switchBuffer();
+            switchBuffer();
+        }
 
         if (NextGenerationCompleted != null) {
             NextGenerationCompleted();
@@ -206,37 +219,39 @@ class GameOfLife {
     /// a live one survives, and with 3 neighbours any cell becomes alive.
     /// </summary>
     public void BuildNextGeneration() {
-        for (int y = 0; y < size.Height; y++) {            
-            for (int x = 0; x < size.Width; x++) {
-                if (publicBoard[y, x].IsAlive) {
-                    IncrementNeighbours(y, x);
+        lock (boardLock) {
+            for (int y = 0; y < size.Height; y++) {            
+                for (int x = 0; x < size.Width; x++) {
+                    if (publicBoard[y, x].IsAlive) {
+                        IncrementNeighbours(y, x);
+                    }
                 }
             }
-        }
 
-        for (int y = 0; y < size.Height; y++) {
-            for (int x = 0; x < size.Width; x++) {
-                if (backgroundBoard[y, x].NrOfNeighbours < 2) {
-                    backgroundBoard[y, x].IsAlive = false;
-                }
-                if (backgroundBoard[y, x].NrOfNeighbours == 2 && publicBoard[y, x].IsAlive) {
-                    backgroundBoard[y, x].IsAlive = true;
-                }
+            for (int y = 0; y < size.Height; y++) {
+                for (int x = 0; x < size.Width; x++) {
+                    if (backgroundBoard[y, x].NrOfNeighbours < 2) {
+                        backgroundBoard[y, x].IsAlive = false;
+                    }
+                    if (backgroundBoard[y, x].NrOfNeighbours == 2 && publicBoard[y, x].IsAlive) {
+                        backgroundBoard[y, x].IsAlive = true;
+                    }
 
-                if (backgroundBoard[y, x].NrOfNeighbours > 3) {
-                    backgroundBoard[y, x].IsAlive = false;
-                }
-                if (backgroundBoard[y, x].NrOfNeighbours == 3) {
-                    backgroundBoard[y, x].IsAlive = true;
+                    if (backgroundBoard[y, x].NrOfNeighbours > 3) {
+                        backgroundBoard[y, x].IsAlive = false;
+                    }
+                    if (backgroundBoard[y, x].NrOfNeighbours == 3) {
+                        backgroundBoard[y, x].IsAlive = true;
+                    }
                 }
             }
-        }
-        // The swap happens before the clear, so the board just shown is the one reset, ready for
-        // the next step.
-        switchBuffer();
-        ClearBoard(backgroundBoard);
+            // The swap happens before the clear, so the board just shown is the one reset, ready for
+            // the next step.
+            switchBuffer();
+            ClearBoard(backgroundBoard);
 
-        nrOfGeneration++;
+            nrOfGeneration++;
+        }
         if (NextGenerationCompleted != null) {
             NextGenerationCompleted();
         }
@@ -247,20 +262,22 @@ class GameOfLife {
     /// click never edits the board being drawn.
     /// </summary>
     public void TouchCell(Point location) {
-        // turn all alive cells to background
-        for (int y = 0; y < size.Height; y++) {
-            for (int x = 0; x < size.Width; x++) {
-                if (publicBoard[y, x].IsAlive) {
-                    backgroundBoard[y, x].IsAlive = true;
+        lock (boardLock) {
+            // turn all alive cells to background
+            for (int y = 0; y < size.Height; y++) {
+                for (int x = 0; x < size.Width; x++) {
+                    if (publicBoard[y, x].IsAlive) {
+                        backgroundBoard[y, x].IsAlive = true;
+                    }
                 }
             }
-        }
         
-        // touched cell to start board
-        backgroundBoard[location.Y, location.X].IsAlive = !backgroundBoard[location.Y, location.X].IsAlive;
+            // touched cell to start board
+            backgroundBoard[location.Y, location.X].IsAlive = !backgroundBoard[location.Y, location.X].IsAlive;
 
-        switchBuffer();
-        ClearBoard(backgroundBoard);
+            switchBuffer();
+            ClearBoard(backgroundBoard);
+        }
         // TouchCellCompleted => View.Invalidate
         if (NextGenerationCompleted != null) {
             NextGenerationCompleted();

@@ -111,6 +111,36 @@ public class AppFormTests : IDisposable {
     }
 
     [Fact]
+    public void AutomodeRestartedWithinOneIntervalRunsOneThread() {
+        TextBox ms = Field<TextBox>(controller, "msPerGeneration");
+        ms.Text = "100";
+        Press("autoMode");
+        Pump(() => Label() == "Generation: #1", 10000);
+        Thread.Sleep(20);
+        Press("autoMode");
+        ms.Text = "5000";
+        Press("autoMode");
+        Pump(() => false, 500);
+        Assert.Equal("Generation: #2", Label());
+        Press("autoMode");
+    }
+
+    [Fact]
+    public void TouchesDuringAutomodeKeepTheBoardWhole() {
+        gol.SetStartPattern(StartPatterns.Block);
+        Field<TextBox>(controller, "msPerGeneration").Text = "0";
+        Press("autoMode");
+        for (int i = 0; i < 200; i++) {
+            gol.TouchCell(new Point(0, 0));
+            Application.DoEvents();
+        }
+        Press("autoMode");
+        Pump(() => false, 100);
+        Assert.True(gol.Board[39, 39].IsAlive && gol.Board[39, 40].IsAlive && gol.Board[40, 39].IsAlive && gol.Board[40, 40].IsAlive);
+        Assert.Equal(4, Alive(gol) - (gol.Board[0, 0].IsAlive ? 1 : 0));
+    }
+
+    [Fact]
     public void SavedPatternLoadsBackWithItsSizeAndCells() {
         GameOfLife saved = RuleTests.Build("#...", "....", "...#");
         string file = Path.GetTempFileName();
