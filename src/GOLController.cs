@@ -204,11 +204,11 @@ class GOLController : Panel {
     /// Invoke runs the label update on the thread that owns this control.
     /// </summary>
     public void InvokeNrOfGeneration() {
-        SetNrOfGenerationHandler delegateObj = new SetNrOfGenerationHandler(this.SetNuNrOfGeneration);
+        SetNrOfGenerationHandler delegateObj = new SetNrOfGenerationHandler(this.SetNrOfGeneration);
         this.Invoke(delegateObj, new object[] { gol.NrOfGeneration });
     }
 
-    private void SetNuNrOfGeneration(int nr) {
+    private void SetNrOfGeneration(int nr) {
         nrOfGeneration.Text = "Generation: #" + nr.ToString();
     }
 }

@@ -46,8 +46,8 @@ static class GOLXml {
 
         try {
             while (vr.Read()) ;
-        } catch (XmlException cchException) {
-            string.Format("Error at line: {0}: {1}", cchException.LineNumber, cchException.Message);
+        } catch (XmlException exception) {
+            string.Format("Error at line: {0}: {1}", exception.LineNumber, exception.Message);
             validatorFlag = false;
         } finally {
             Console.WriteLine("End of Validation");
