@@ -49,7 +49,7 @@ class GOLController : Panel {
         save.Location = new Point(margin, load.Bottom + margin);
         save.Width = width;
         save.Click += new EventHandler(save_Click);
-        this.Controls.Add(save); ;
+        this.Controls.Add(save);
 
         // Clear
         clear = new Button();
@@ -204,8 +204,7 @@ class GOLController : Panel {
     /// Invoke runs the label update on the thread that owns this control.
     /// </summary>
     public void InvokeNrOfGeneration() {
-        SetNrOfGenerationHandler delegateObj = new SetNrOfGenerationHandler(this.SetNrOfGeneration);
-        this.Invoke(delegateObj, new object[] { gol.NrOfGeneration });
+        this.Invoke(new SetNrOfGenerationHandler(this.SetNrOfGeneration), new object[] { gol.NrOfGeneration });
     }
 
     private void SetNrOfGeneration(int nr) {

@@ -127,8 +127,7 @@ class GameOfLife {
         doAutoMode = true;
 
         // new thread
-        ThreadStart thread_work = new ThreadStart(this.AutoMode);
-        Thread thread = new Thread(thread_work);
+        Thread thread = new Thread(new ThreadStart(this.AutoMode));
         thread.IsBackground = true;
         autoModeThread = thread;
         thread.Start();
